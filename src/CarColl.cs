@@ -1,0 +1,53 @@
+using UnityEngine;
+
+public class CarColl : MonoBehaviour
+{
+    Transform pl;
+    AudioSource sour;
+    public Vector3 pos, rot;
+    public AudioClip crashClip;
+    bool touch;
+    /// <summary>
+    /// If the car has already fallen and a save exists, it jumps to its fallen pose and removes
+    /// this script, so the crash cannot replay.
+    /// </summary>
+    void Start()
+    {
+
+
+        sour = GetComponent<AudioSource>();
+        if (PlayerPrefs.GetInt("Car", 0) == 1 && PlayerPrefs.GetInt("SavePoint", 0) != 0)
+        {
+            transform.position = pos;
+            transform.eulerAngles = rot;
+
+            GetComponent<Animator>().enabled = false;
+            sour.playOnAwake = false;
+            sour.Stop();
+            Destroy(this);
+        }
+    }
+    /// <summary>
+    /// The first player contact starts the fall and records the player, who is credited as the
+    /// source of the 1000 damage. The script is removed after the first enemy it hits.
+    /// </summary>
+    void OnCollisionEnter(Collision collision)
+    {
+        if (collision.transform.CompareTag("Player") && !touch)
+        {
+            GetComponent<Animator>().SetTrigger("Fall");
+            pl = collision.transform;
+            touch = true;
+            sour.clip = crashClip;
+            sour.loop = false;
+            sour.Play();
+            PlayerPrefs.SetInt("Car", 1);
+        }
+        if (collision.transform.CompareTag("Enemy"))
+        {
+            collision.transform.GetComponent<CoverShooter.CharacterHealth>().Deal(1000, pl);
+            Destroy(this);
+
+        }
+    }
+}

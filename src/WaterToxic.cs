@@ -1,0 +1,22 @@
+using UnityEngine;
+using CoverShooter;
+
+public class WaterToxic : MonoBehaviour {
+	/// <summary>
+	/// One timer is shared by every collider inside. The player takes 20 at most every 0.1 s,
+	/// enemies every 1 s, and either hit resets it for both.
+	/// </summary>
+	float t = 0.5f;
+
+	void OnTriggerStay(Collider other) {
+		if(other.CompareTag("Player") && t > 0.1f)  {
+			other.GetComponent<CharacterHealth>().Deal(20, null);
+			t = 0;
+		}
+		if(other.CompareTag("Enemy") && t > 1f)  {
+			other.GetComponent<CharacterHealth>().Deal(20, null);
+			t = 0;
+		}
+		t += Time.deltaTime;
+	}
+}
