@@ -10,6 +10,12 @@ public enum AdsType
     InterstitialNoSkipable
 }
 
+public enum Market
+{
+    Amazon,
+    GooglePlay
+}
+
 /// <summary>
 /// Single persistent ad controller. Rewarded video callbacks arrive here.
 /// </summary>

@@ -3,6 +3,11 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;
 
+public enum AIStates
+{
+    stay, walk, run, get_hit, fight, dead, runLikeWalk, falling, bitchCall
+}
+
 /// <summary>
 /// Monster AI. Update runs the handler for the current aiState, and ChangeState applies the side
 /// effects of entering a new state.
