@@ -10,10 +10,10 @@ public class MonsterTests
     public void ShotMonsterChasesTheShooterThenDiesAndIsCountedOnce()
     {
         Random.InitState(1);
-        World.Ground();
-        GameObject player = World.Player(new Vector3(0, 0, 20));
-        Enemy monster = World.Monster(Vector3.zero, AIStates.walk, new Vector3(-10, 0, 0), new Vector3(-10, 0, -10));
-        GameOverEvent level = World.Level(monster);
+        Scenes.Ground();
+        GameObject player = Scenes.Player(new Vector3(0, 0, 20));
+        Enemy monster = Scenes.Monster(Vector3.zero, AIStates.walk, new Vector3(-10, 0, 0), new Vector3(-10, 0, -10));
+        GameOverEvent level = Scenes.Level(null, monster);
         Engine.Run(0.5f);
         CharacterHealth health = monster.GetComponent<CharacterHealth>();
 
