@@ -31,6 +31,7 @@ namespace UnityEngine
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         readonly Dictionary<int, AnimatorStateInfo> layers = new Dictionary<int, AnimatorStateInfo> { { 0, new AnimatorStateInfo { name = "" } } };
         readonly List<(string state, StateMachineBehaviour behaviour)> behaviours = new List<(string, StateMachineBehaviour)>();
+        readonly Dictionary<int, string> pending = new Dictionary<int, string>();
         readonly Dictionary<string, string> transitions = new Dictionary<string, string>();
         readonly List<(string state, float time, string method, int arg)> events = new List<(string, float, string, int)>();
 
@@ -40,12 +41,12 @@ namespace UnityEngine
         public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
         public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) ? (float)v : 0; }
 
+        /// <summary>
+        /// The state is entered at the animator's next update, as the last call before it asks.
+        /// </summary>
         public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = 0)
         {
-            if (layers.TryGetValue(layer, out AnimatorStateInfo current))
-                foreach (var b in behaviours.Where(b => b.state == current.name).ToList())
-                    b.behaviour.OnStateExit(this, current, layer);
-            layers[layer] = new AnimatorStateInfo { name = stateName };
+            pending[layer] = stateName;
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
@@ -71,6 +72,14 @@ namespace UnityEngine
         internal void Tick()
         {
             if (!isActiveAndEnabled) return;
+            foreach (KeyValuePair<int, string> next in pending.ToList())
+            {
+                pending.Remove(next.Key);
+                AnimatorStateInfo current = GetCurrentAnimatorStateInfo(next.Key);
+                foreach (var b in behaviours.Where(b => b.state == current.name).ToList())
+                    b.behaviour.OnStateExit(this, current, next.Key);
+                layers[next.Key] = new AnimatorStateInfo { name = next.Value };
+            }
             foreach (int layer in layers.Keys.ToList())
             {
                 AnimatorStateInfo info = layers[layer];
@@ -79,10 +88,9 @@ namespace UnityEngine
                 layers[layer] = info;
                 foreach (var e in events.Where(e => e.state == info.name && before <= e.time && e.time < info.normalizedTime).ToList())
                     gameObject.SendMessage(e.method, e.arg, SendMessageOptions.DontRequireReceiver);
-                if (!layers[layer].Equals(info)) continue;
                 foreach (var b in behaviours.Where(b => b.state == info.name).ToList())
                     b.behaviour.OnStateUpdate(this, info, layer);
-                if (info.normalizedTime >= 1 && transitions.TryGetValue(info.name, out string to) && layers[layer].Equals(info))
+                if (info.normalizedTime >= 1 && transitions.TryGetValue(info.name, out string to) && !pending.ContainsKey(layer))
                     CrossFade(to, 0, layer);
             }
         }
