@@ -128,6 +128,7 @@ public static class Scenes
         go.layer = 8;
         go.AddComponent<Rigidbody>();
         go.AddComponent<CapsuleCollider>().center = Vector3.up;
+        go.AddComponent<Animator>();
         CharacterMotor motor = go.AddComponent<CharacterMotor>();
         go.AddComponent<CharacterHealth>();
         go.AddComponent<CharacterEffects>();
