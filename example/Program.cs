@@ -101,6 +101,7 @@ public static class Scenes
         audio.tema5 = Clip("tema5");
         audio.menuMusic = Add<AudioSource>("MenuMusic", Vector3.zero, level.transform);
         audio.menuMusic.clip = Clip("menu");
+        audio.menuMusic.loop = true;
         audio.inGameMusic = Add<AudioSource>("InGameMusic", Vector3.zero, level.transform);
         audio.reload = Add<AudioSource>("Reload", Vector3.zero, level.transform);
         audio.reload.clip = Clip("reload");
