@@ -122,15 +122,15 @@ public class MenuTests
             o[i].audioSlider = Make("Audio").AddComponent<Slider>();
             o[i].renderSlider = Make("Render").AddComponent<Slider>();
             Frame();
+            Assert.True(o[i].joystick.activeSelf == (i == 0) && o[i].renderSlider.value == (i == 0 ? 100 : 60) && o[i].audioSlider.value == (i == 0 ? -5 : -20));
             o[0].Keypad();
             o[0].SetVolume(-20);
             o[0].SetDistance(60);
         }
         o[0].Joystick();
         Assert.True(o[0].joystick.activeSelf && !o[0].keypad.activeSelf && o[0].TPI.controls == ThirdPersonInput.Controls.Joystick);
-        Assert.True(o[1].keypad.activeSelf && !o[1].joystick.activeSelf);
-        Assert.True(o[1].mixer.GetFloat("Volume", out float v) && v == -20 && o[1].audioSlider.value == -20 && o[1].renderSlider.value == 60);
-        Assert.Equal(new[] { 1000f, 60 }, o[1].cameraFinal.layerCullInfos.Take(2).Select(l => l.cullDistance));
+        Assert.True(o[1].keypad.activeSelf && o[1].mixer.GetFloat("Volume", out float v) && v == -20);
+        Assert.All(new[] { o[1].camera, o[1].cameraFinal }, c => Assert.Equal(new[] { 1000f, 60 }, c.layerCullInfos.Take(2).Select(l => l.cullDistance)));
         Assert.Equal(0, PlayerPrefs.GetInt("Controls"));
     }
 
