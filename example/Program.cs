@@ -223,7 +223,7 @@ public static class Program
         for (int i = 0; i < 1500; i++)
         {
             if (Vector3.Distance(player.transform.position, monster.transform.position) > 2)
-                player.transform.position = player.transform.position + Vector3.forward * 0.03f;
+                player.transform.position = player.transform.position + new Vector3(0, 0, 0.03f);
             step();
         }
         Console.WriteLine("Player health: " + player.GetComponent<CharacterHealth>().Health);

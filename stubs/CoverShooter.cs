@@ -16,7 +16,7 @@ namespace CoverShooter
         public void Deal(float amount, Transform attacker = null)
         {
             bool wasAlive = Health > 0;
-            Health = Mathf.Clamp(Health - amount, 0, MaxHealth);
+            Health = System.Math.Max(0, Health - amount);
             SendMessage("GetHit", attacker, SendMessageOptions.DontRequireReceiver);
             if (wasAlive && Health <= 0)
                 SendMessage("Death", null, SendMessageOptions.DontRequireReceiver);

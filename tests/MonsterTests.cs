@@ -75,27 +75,16 @@ public class MonsterTests
     }
 
     [Fact]
-    public void MonsterSeesAPlayerInFrontAndChasesToFight()
+    public void MonsterSeesAPlayerInFrontButNotBehindAWallOrItselfAndChasesToFight()
     {
         player.transform.position = new Vector3(0, 0, 10);
-        Enemy m = Watcher(Vector3.zero);
+        Enemy m = Watcher(Vector3.zero), walled = Watcher(new Vector3(10, 0, 0)), turned = Watcher(new Vector3(0, 0, 12));
+        Scenes.Make("Wall", new Vector3(5, 1, 5)).AddComponent<BoxCollider>().size = new Vector3(2, 2, 2);
         Engine.Run(1.1f);
         Assert.Equal(AIStates.run, m.aiState);
         Assert.Contains("sound rawr", Engine.Log);
         Engine.Run(1.5f);
-        Assert.Equal(AIStates.fight, m.aiState);
-    }
-
-    [Fact]
-    public void MonsterDoesNotSeeThroughWallsOrBehindItself()
-    {
-        player.transform.position = new Vector3(0, 0, 10);
-        Enemy walled = Watcher(Vector3.zero);
-        Scenes.Make("Wall", new Vector3(0, 1, 5)).AddComponent<BoxCollider>().size = new Vector3(4, 2, 1);
-        Enemy turned = Watcher(new Vector3(0, 0, 12));
-        Engine.Run(3);
-        Assert.Equal(AIStates.stay, walled.aiState);
-        Assert.Equal(AIStates.stay, turned.aiState);
+        Assert.Equal(new[] { AIStates.fight, AIStates.stay, AIStates.stay }, new[] { m.aiState, walled.aiState, turned.aiState });
     }
 
     [Fact]

@@ -62,8 +62,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -72,7 +70,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return (Transform)components[0]; } }
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return active; } }
         public bool activeInHierarchy
         {
@@ -100,14 +97,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
 
-        public T GetComponentInChildren<T>() { return transform.GetComponentInChildren<T>(); }
-
-        public T GetComponentInParent<T>() { return transform.GetComponentInParent<T>(); }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return transform.GetComponentsInChildren<T>(includeInactive); }
-
-        public bool CompareTag(string t) { return tag == t; }
-
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.DontRequireReceiver)
         {
             foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().ToList())
@@ -117,7 +106,7 @@ namespace UnityEngine
         public void SetActive(bool value)
         {
             if (active == value) return;
-            List<MonoBehaviour> waking = GetComponentsInChildren<MonoBehaviour>(true).Where(b => !b.gameObject.activeInHierarchy).ToList();
+            List<MonoBehaviour> waking = transform.GetComponentsInChildren<MonoBehaviour>(true).Where(b => !b.gameObject.activeInHierarchy).ToList();
             active = value;
             if (value) Engine.Enable(waking.Where(b => b.gameObject.activeInHierarchy));
             else Engine.StopCoroutines();

@@ -36,7 +36,7 @@ namespace UnityEngine
         public bool useGravity = true;
         public bool isKinematic;
         public float drag;
-        public Vector3 velocity;
+        internal Vector3 velocity;
     }
 
     public class Collision
