@@ -167,8 +167,11 @@ public class MenuTests
         Assert.False(music.reload.isPlaying);
         AudioClick click = music.click.gameObject.AddComponent<AudioClick>();
         Frame();
+        music.Click();
+        bool clicked = music.click.isPlaying;
+        music.click.Stop();
         click.Click();
-        Assert.True(music.click.isPlaying);
+        Assert.True(clicked && music.click.isPlaying);
     }
 
     [Fact]
