@@ -3,6 +3,7 @@ using CoverShooter;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Play;
 
 public class LevelTests
 {
@@ -12,8 +13,6 @@ public class LevelTests
     GameObject car;
 
     public LevelTests() { Engine.Reset(); }
-
-    static void Frame() { Engine.Step(0.02f); }
 
     CharacterMotor Motor { get { return player.GetComponent<CharacterMotor>(); } }
     CharacterHealth Health { get { return player.GetComponent<CharacterHealth>(); } }
@@ -27,15 +26,9 @@ public class LevelTests
 
     void Build(params Enemy[] enemies)
     {
-        Scenes.Ground();
-        player = Scenes.Player(Vector3.zero);
+        level = Level(enemies);
+        player = level.player;
         ammo = player.GetComponent<PlayerAmmo>();
-        level = Scenes.Level(ammo, enemies);
-    }
-
-    static T Trigger<T>(string name, float z) where T : MonoBehaviour, new()
-    {
-        return Scenes.Trigger<T>(name, new Vector3(0, 1, z), new Vector3(1, 1, 1));
     }
 
     static Enemy Monster(float z) { return Scenes.Monster(new Vector3(0, 0, z), AIStates.stay); }
@@ -47,15 +40,6 @@ public class LevelTests
             player.transform.position = new Vector3(0, 0, z);
             Engine.Run(0.1f);
         }
-    }
-
-    static GameObject Make(string name, float z = 0) { return Scenes.Make(name, new Vector3(0, 0, z)); }
-
-    static GameObject Off(string name)
-    {
-        GameObject go = Make(name);
-        go.SetActive(false);
-        return go;
     }
 
     [Fact]
@@ -222,7 +206,6 @@ public class LevelTests
     {
         Enemy[] m = { Monster(30), Monster(40) };
         Build(m);
-        level.gameOverPanel = Off("GameOver");
         Frame();
         Assert.Equal("Monsters  remain: 2", level.enemiesText.text);
         foreach (Enemy e in m) e.GetComponent<CharacterHealth>().Deal(1000);

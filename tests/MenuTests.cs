@@ -7,6 +7,7 @@ using UnityEngine.Audio;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 public class MenuTests
 {
@@ -15,21 +16,10 @@ public class MenuTests
 
     public MenuTests() { Engine.Reset(); }
 
-    static void Frame() { Engine.Step(0.02f); }
-
-    static GameObject Make(string name, bool active = true)
-    {
-        GameObject go = Scenes.Make(name, Vector3.zero);
-        go.SetActive(active);
-        return go;
-    }
-
     void Build()
     {
-        Scenes.Ground();
-        player = Scenes.Player(Vector3.zero);
-        level = Scenes.Level(player.GetComponent<PlayerAmmo>());
-        level.gameOverPanel = Make("GameOver", false);
+        level = Level();
+        player = level.player;
     }
 
     static AdsManager Ads(Market market)
@@ -47,7 +37,7 @@ public class MenuTests
     {
         MainMenu menu = Make("Menu").AddComponent<MainMenu>();
         menu.menuGui = Make("Gui");
-        menu.loadingGui = Make("Loading", false);
+        menu.loadingGui = Off("Loading");
         menu.gameSceneName = "Game";
         menu.accName = "dev";
         menu.gameBundle = "app";
@@ -97,7 +87,7 @@ public class MenuTests
             "url https://play.google.com/store/apps/developer?id=", "scene Level", "scene Menu" }, Engine.Log);
         GameOver over = Make("Over").AddComponent<GameOver>();
         Build();
-        over.Menu = Make("End", false);
+        over.Menu = Off("End");
         Frame();
         over.FinalMenu();
         Assert.True(over.Menu.activeSelf && AudioManager.instance.menuMusic.isPlaying);
@@ -154,7 +144,7 @@ public class MenuTests
         Engine.Run(0.1f);
         Assert.True(music.inGameMusic.isPlaying && !music.menuMusic.isPlaying);
         music.PlayMenuMusic();
-        Scenes.Trigger<MusicTrig>("Music", new Vector3(0, 1, 5), new Vector3(1, 1, 1)).ID = 3;
+        Trigger<MusicTrig>("Music", 5).ID = 3;
         Scenes.Trigger<MusicTrig>("Ground", Vector3.zero, new Vector3(1, 1, 1));
         player.transform.position = new Vector3(0, 0, 5);
         Engine.Run(0.1f);
@@ -179,7 +169,7 @@ public class MenuTests
     {
         Build();
         UIBrif brif = Make("Brif").AddComponent<UIBrif>();
-        brif.brifPanel = Make("Panel", false);
+        brif.brifPanel = Off("Panel");
         Frame();
         Assert.True(brif.brifPanel.activeSelf && level.GetComponent<Manager>().brifPanel.activeSelf && !level.tpCam.IsCrosshairEnabled);
         Assert.True(AudioManager.instance.menuMusic.isPlaying);
@@ -196,9 +186,9 @@ public class MenuTests
     [Fact]
     public void TimerCountsDownFromFiftyAfterASave()
     {
-        Timer timer = Make("Timer", false).AddComponent<Timer>();
+        Timer timer = Off("Timer").AddComponent<Timer>();
         timer.gameObject.AddComponent<Text>();
-        timer.timerPanel = Make("Panel", false);
+        timer.timerPanel = Off("Panel");
         timer.gameOverText = Make("GameOver");
         timer.gameObject.SetActive(true);
         Assert.False(timer.timerPanel.activeSelf);
@@ -215,7 +205,7 @@ public class MenuTests
     [Fact]
     public void LogoFadesInThenOutThenLoadsTheNextScene()
     {
-        GameObject logo = Make("Logo", false);
+        GameObject logo = Off("Logo");
         UnityEngine.UI.Image image = logo.AddComponent<UnityEngine.UI.Image>();
         ScreenFader fader = logo.AddComponent<ScreenFader>();
         fader.nextLevelName = "Menu";
