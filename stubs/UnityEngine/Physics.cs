@@ -150,10 +150,7 @@ namespace UnityEngine
                 bool miss = false;
                 for (int axis = 0; axis < 3 && !miss; axis++)
                 {
-                    float o = axis == 0 ? origin.x : axis == 1 ? origin.y : origin.z;
-                    float v = axis == 0 ? d.x : axis == 1 ? d.y : d.z;
-                    float lo = axis == 0 ? min.x : axis == 1 ? min.y : min.z;
-                    float hi = axis == 0 ? max.x : axis == 1 ? max.y : max.z;
+                    float o = Axis(origin, axis), v = Axis(d, axis), lo = Axis(min, axis), hi = Axis(max, axis);
                     if (Math.Abs(v) < 1e-7f)
                     {
                         miss = o < lo || o > hi;
@@ -167,5 +164,7 @@ namespace UnityEngine
             }
             return false;
         }
+
+        static float Axis(Vector3 v, int axis) { return axis == 0 ? v.x : axis == 1 ? v.y : v.z; }
     }
 }
