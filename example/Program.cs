@@ -154,8 +154,8 @@ public static class Scenes
     }
 
     /// <summary>
-    /// A monster on layer 9. Its model child holds the Animator, given the Attack and Hit states of
-    /// the controller, and the AttackAnim with two attack triggers.
+    /// A monster on layer 9. Its model child holds the Animator, given the Attack, Hit and Shout states
+    /// of the controller, and the AttackAnim with two attack triggers.
     /// </summary>
     public static Enemy Monster(Vector3 position, AIStates state, params Vector3[] walkPoints)
     {
@@ -197,6 +197,7 @@ public static class Scenes
         anim.AddEvent("Attack", 0.6f, "ActiveCol", 2);
         anim.AddTransition("Attack", "Run");
         anim.AddTransition("Hit", "Run");
+        anim.AddBoolTransition("Shout", "Shout");
         return e;
     }
 }

@@ -62,15 +62,19 @@ public class MonsterTests
         Engine.Run(1);
         Assert.Equal(0, m.CurPoint);
         List<Vector3> path = new List<Vector3>();
-        for (int i = 0; i < 40; i++)
+        int roar = -1;
+        for (int i = 0; i < 2000; i++)
         {
-            Engine.Run(1);
+            Play.Frame();
             path.Add(m.transform.position);
+            if (roar < 0 && Engine.Log.Contains("sound rawr")) roar = i;
         }
         int longestRest = 0, rest = 0;
-        for (int i = 1; i < path.Count; i++) longestRest = System.Math.Max(longestRest, rest = Vector3.Distance(path[i], path[i - 1]) < 1e-3f ? rest + 1 : 0);
+        for (int i = 50; i < path.Count; i += 50) longestRest = System.Math.Max(longestRest, rest = Vector3.Distance(path[i], path[i - 50]) < 1e-3f ? rest + 1 : 0);
         Assert.InRange(longestRest, 4, 7);
-        Assert.Contains("sound rawr", Engine.Log);
+        // The roar's clip lasts 1 s: the walker stands while it plays, then walks on.
+        Assert.Equal(path[roar], path[roar + 45]);
+        Assert.NotEqual(path[roar + 45], path[roar + 60]);
         Assert.Equal(AIStates.walk, m.aiState);
     }
 

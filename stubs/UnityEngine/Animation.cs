@@ -23,7 +23,7 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Each layer is in one state, entered by CrossFade or by a trigger of the state's name;
+    /// Each layer is in one state, entered by CrossFade, by a trigger of the state's name or by a bool;
     /// normalizedTime counts the seconds spent in it.
     /// </summary>
     public class Animator : Behaviour
@@ -33,9 +33,15 @@ namespace UnityEngine
         readonly List<(string state, StateMachineBehaviour behaviour)> behaviours = new List<(string, StateMachineBehaviour)>();
         readonly Dictionary<int, string> pending = new Dictionary<int, string>();
         readonly Dictionary<string, string> transitions = new Dictionary<string, string>();
+        readonly Dictionary<string, string> boolTransitions = new Dictionary<string, string>();
         readonly List<(string state, float time, string method, int arg)> events = new List<(string, float, string, int)>();
 
-        public void SetBool(string name, bool value) { parameters[name] = value; }
+        public void SetBool(string name, bool value)
+        {
+            parameters[name] = value;
+            if (value && boolTransitions.TryGetValue(name, out string to)) CrossFade(to, 0);
+        }
+
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public void SetTrigger(string name) { CrossFade(name, 0); }
         public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
@@ -63,6 +69,11 @@ namespace UnityEngine
         /// Host: the state to go to when from's clip ends.
         /// </summary>
         public void AddTransition(string from, string to) { transitions[from] = to; }
+
+        /// <summary>
+        /// Host: from any state into to when the bool parameter is set true.
+        /// </summary>
+        public void AddBoolTransition(string parameter, string to) { boolTransitions[parameter] = to; }
 
         /// <summary>
         /// Host: an animation event, sent to this object at that time of the state.
