@@ -29,7 +29,7 @@ public class CarColl : MonoBehaviour
     }
     /// <summary>
     /// The first player contact starts the fall and records the player, who is credited as the
-    /// source of the 1000 damage. The script is removed after the first enemy it hits.
+    /// source of the 1000 damage. Once falling, the script is removed after the first enemy it hits.
     /// </summary>
     void OnCollisionEnter(Collision collision)
     {
@@ -43,7 +43,7 @@ public class CarColl : MonoBehaviour
             sour.Play();
             PlayerPrefs.SetInt("Car", 1);
         }
-        if (collision.transform.CompareTag("Enemy"))
+        if (collision.transform.CompareTag("Enemy") && touch)
         {
             collision.transform.GetComponent<CoverShooter.CharacterHealth>().Deal(1000, pl);
             Destroy(this);

@@ -399,12 +399,13 @@ public class Enemy : MonoBehaviour
             ChangeState(AIStates.stay);
     }
     /// <summary>
-    /// Ignored by enemies with stayCall set and by enemies that have already found a target.
+    /// Ignored by enemies with stayCall set, by falling ones and by enemies that have already found a
+    /// target.
     /// </summary>
     public void Calling(Vector3 target)
     {
 
-        if (stayCall || find)
+        if (stayCall || find || aiState == AIStates.falling)
             return;
         targetPoint = target;
         ChangeState(AIStates.bitchCall);
@@ -490,7 +491,8 @@ public class Enemy : MonoBehaviour
         }
     }
     /// <summary>
-    /// Needs an AttackAnim child. Colliders on inactive children are disabled too.
+    /// Needs an AttackAnim child. Colliders on inactive children are disabled too; with checkGround
+    /// set, the capsule stays on until CheckGround sees the landing.
     /// </summary>
     public void Death()
     {
@@ -502,7 +504,8 @@ public class Enemy : MonoBehaviour
 
         foreach (Collider c in cols)
         {
-            c.enabled = false;
+            if (!checkGround || c != GetComponent<CapsuleCollider>())
+                c.enabled = false;
         }
 
     }
@@ -531,6 +534,9 @@ public class Enemy : MonoBehaviour
 
     void FindVisibleTargets()
     {
+        // A falling enemy waits until fall is set; sight does not start its chase.
+        if (aiState == AIStates.falling)
+            return;
 
         // Only layer 8 colliders are candidates. Only layer 0 blocks the line of sight, which is
         // cast from one unit above the pivot.

@@ -4,13 +4,12 @@ public class MusicTrig : MonoBehaviour {
 	public int ID;
 
 	/// <summary>
-	/// Any collider ends the trigger, because the component is removed even when the tag doesn't
-	/// match.
+	/// Only the player ends the trigger; other colliders leave it in place.
 	/// </summary>
 	void OnTriggerEnter(Collider other){
 		if(other.tag == "Player"){
 			AudioManager.instance.PlayLoopMusic(ID);
+			Destroy(this);
 		}
-		Destroy(this);
 	}
 }

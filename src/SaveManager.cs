@@ -113,6 +113,9 @@ public class SaveManager : MonoBehaviour {
 		}
 
 		foreach (Saving i in saveObjs) {
+			// An empty or destroyed slot has nothing to restore.
+			if (i.obj == null)
+				continue;
 			if (i.active) {
 				i.obj.SetActive (true);
 			}

@@ -32,9 +32,9 @@ public class ScreenFader : MonoBehaviour {
 	/// </summary>
 	void Update() {
 		if(up) {
-			image.color = Color32.Lerp(image.color, colorBlack, fadeSpeed * Time.time);
+			image.color = Color32.Lerp(image.color, colorBlack, fadeSpeed * Time.deltaTime);
 		} else {
-			image.color = Color32.Lerp(image.color, colorWhite, fadeSpeed * Time.time);
+			image.color = Color32.Lerp(image.color, colorWhite, fadeSpeed * Time.deltaTime);
 			if(image.color.a <= 0.01f && nextLevelName != null && !nextLevelName.Equals(string.Empty)) {
 				Application.LoadLevel(nextLevelName); // Переход на другую сцену
 			}

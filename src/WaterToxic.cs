@@ -3,10 +3,11 @@ using CoverShooter;
 
 public class WaterToxic : MonoBehaviour {
 	/// <summary>
-	/// One timer is shared by every collider inside. The player takes 20 at most every 0.1 s,
-	/// enemies every 1 s, and either hit resets it for both.
+	/// One timer is shared by every collider inside and advances once a step. The player takes 20
+	/// at most every 0.1 s, enemies every 1 s, and either hit resets it for both.
 	/// </summary>
 	float t = 0.5f;
+	float step;
 
 	void OnTriggerStay(Collider other) {
 		if(other.CompareTag("Player") && t > 0.1f)  {
@@ -17,6 +18,8 @@ public class WaterToxic : MonoBehaviour {
 			other.GetComponent<CharacterHealth>().Deal(20, null);
 			t = 0;
 		}
-		t += Time.deltaTime;
+		if(step != Time.time)
+			t += Time.deltaTime;
+		step = Time.time;
 	}
 }

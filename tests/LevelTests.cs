@@ -83,7 +83,7 @@ public class LevelTests
     void BuildSaveLevel()
     {
         Build(Monster(30), Monster(35));
-        level.GetComponent<SaveManager>().objects.Add(Make("Door", 50));
+        level.GetComponent<SaveManager>().objects.AddRange(new[] { Make("Door", 50), null });
         Trigger<SavePoint>("Save2", 5).id = 2;
         Trigger<SavePoint>("Save1", 10).id = 1;
     }
@@ -122,6 +122,10 @@ public class LevelTests
     public void CarFallsWhenTouchedAndKillsTheMonsterItHits()
     {
         Load(BuildCarLevel);
+        car.transform.position = new Vector3(0, 1, 30);
+        Frame();
+        Assert.True(level.enemyCounter == 0 && car.GetComponent<CarColl>());
+        car.transform.position = new Vector3(0, 1, 5);
         WalkTo(5);
         Assert.True(car.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Fall") && car.GetComponent<AudioSource>().isPlaying);
         Assert.Equal(1, PlayerPrefs.GetInt("Car"));

@@ -149,7 +149,7 @@ public class MenuTests
         player.transform.position = new Vector3(0, 0, 5);
         Engine.Run(0.1f);
         Assert.Equal("tema3", music.inGameMusic.clip.name);
-        Assert.Null(Object.FindObjectOfType<MusicTrig>());
+        Assert.Equal("Ground", Object.FindObjectOfType<MusicTrig>().name);
         music.PlayReload();
         Engine.Run(0.6f);
         music.PlayReload();
@@ -211,10 +211,10 @@ public class MenuTests
         fader.nextLevelName = "Menu";
         logo.SetActive(true);
         Engine.Run(1);
-        Assert.Equal(1, image.color.a);
-        Engine.Run(3.9f);
+        Assert.InRange(image.color.a, 0.5f, 0.9f);
+        Engine.Run(5);
         Assert.DoesNotContain("scene Menu", Engine.Log);
-        Engine.Run(0.5f);
+        Engine.Run(1);
         Assert.Contains("scene Menu", Engine.Log);
     }
 

@@ -139,7 +139,7 @@ public class MonsterTests
     [Fact]
     public void DeadMonsterWithCheckGroundFallsLandsAndFreezes()
     {
-        Enemy m = Watcher(new Vector3(0, 3, 0));
+        Enemy m = Watcher(new Vector3(0, 5, 0));
         m.checkGround = true;
         Engine.Step(0.02f);
         m.GetComponent<CharacterHealth>().Deal(1000);
@@ -155,11 +155,14 @@ public class MonsterTests
         Enemy[] m = Enumerable.Range(0, 3).Select(i => Scenes.Monster(new Vector3(i * 5, 0, 0), AIStates.falling)).ToArray();
         for (int i = 0; i < 3; i++) m[i].pointOfFalling = Scenes.Make("Drop", new Vector3(i * 5, 10, 0)).transform;
         m[1].gameObject.SetActive(false);
+        m[0].viewRadius = 50;
+        m[0].viewAngle = 180;
         FallingEnemies trigger = Scenes.Trigger<FallingEnemies>("Falling", new Vector3(0, 1, 30), new Vector3(2, 2, 2));
         trigger.enemies = new[] { m[0], m[1] };
         Scenes.Level(null, m[0], m[2]);
-        Engine.Run(1);
+        Engine.Run(1.5f);
         Assert.Equal(10, m[0].transform.position.y);
+        player.GetComponent<EbuchiyOr>().BitchCall();
         player.transform.position = new Vector3(0, 0, 30);
         m[2].GetComponent<CharacterHealth>().Deal(5, player.transform);
         Engine.Run(3);

@@ -96,18 +96,23 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Gravity and drag, then the body rests on top of a solid collider it was above.
+        /// Gravity and drag, then a body with its collider on rests on top of a solid collider it was
+        /// above.
         /// </summary>
         static void Fall(Rigidbody rb, List<Collider> all, float dt)
         {
             Transform t = rb.transform;
             Collider own = rb.GetComponent<Collider>();
-            Vector3 offset = own && own.Live ? own.Min - t.position : Vector3.zero;
-            Vector3 size = own && own.Live ? own.Size : Vector3.zero;
-            float before = t.position.y + offset.y;
             rb.velocity = (rb.velocity + Vector3.down * 9.81f * dt) * Mathf.Clamp(1 - rb.drag * dt, 0, 1);
+            if (!(own && own.Live))
+            {
+                t.position = t.position + rb.velocity * dt;
+                return;
+            }
+            Vector3 offset = own.Min - t.position;
+            float before = t.position.y + offset.y;
             t.position = t.position + rb.velocity * dt;
-            Vector3 min = t.position + offset, max = min + size;
+            Vector3 min = t.position + offset, max = min + own.Size;
             foreach (Collider c in all)
             {
                 if (c.isTrigger || c.transform.root == t.root) continue;
