@@ -49,12 +49,12 @@ public class Enemy : MonoBehaviour
     public GameObject slicedClip;
     AudioSource source;
 
-    float s;
-    float rS;
-    float w;
-    float wR;
-    float a;
-    bool g;
+    float shoutTime;
+    float shoutDelay;
+    float walkTime;
+    float walkDuration;
+    float lastAttack;
+    bool landed;
     [Space(10)]
     [Header("Field Of View")]
     public float viewRadius;
@@ -87,8 +87,8 @@ public class Enemy : MonoBehaviour
 
         // These are integer Random.Range calls, so the upper bound is excluded. The first shout
         // comes after 20 to 39 seconds and the first walk lasts 10 to 19 seconds.
-        rS = Random.Range(20, 40);
-        wR = Random.Range(10, 20);
+        shoutDelay = Random.Range(20, 40);
+        walkDuration = Random.Range(10, 20);
 
         if (aiState == AIStates.walk)
             canWalk = true;
@@ -191,20 +191,18 @@ public class Enemy : MonoBehaviour
 
                 anim.SetBool("Target", false);
                 // Chooses hit animation variant 0, 1 or 2.
-                var rHit = Random.Range(0, 3);
-                anim.SetFloat("GetHitR", rHit);
+                anim.SetFloat("GetHitR", Random.Range(0, 3));
                 anim.SetTrigger("Hit");
                 break;
             case AIStates.fight:
                 ClipPlay(attackClip);
                 attack = true;
-                a = Time.realtimeSinceStartup;
+                lastAttack = Time.realtimeSinceStartup;
                 agent.velocity = Vector3.zero;
                 agent.isStopped = true;
                 anim.SetBool("Attack", true);
                 // Chooses attack animation variant 0 to 3.
-                var rA = Random.Range(0, 4);
-                anim.SetFloat("AttackR", rA);
+                anim.SetFloat("AttackR", Random.Range(0, 4));
                 anim.CrossFade("Attack", 0);
                 break;
             case AIStates.dead:
@@ -240,8 +238,8 @@ public class Enemy : MonoBehaviour
         aiState = state;
     }
     /// <summary>
-    /// Once s passes rS, the roar plays and walkers stop. When the shout clip reaches
-    /// normalizedTime 1, walkers walk again and a new 20 to 39 second delay is drawn.
+    /// Once shoutTime passes shoutDelay, the roar plays and walkers stop. When the shout clip
+    /// reaches normalizedTime 1, walkers walk again and a new 20 to 39 second delay is drawn.
     /// </summary>
     void Shout()
     {
@@ -254,15 +252,15 @@ public class Enemy : MonoBehaviour
                 if (canWalk)
                     ChangeState(AIStates.walk);
 
-                s = 0;
-                rS = Random.Range(20, 40);
+                shoutTime = 0;
+                shoutDelay = Random.Range(20, 40);
             }
             else
                 return;
         }
         else
         {
-            if (s > rS)
+            if (shoutTime > shoutDelay)
             {
                 ClipPlay(RAWR);
                 anim.SetBool("Shout", true);
@@ -271,7 +269,7 @@ public class Enemy : MonoBehaviour
                     ChangeState(AIStates.stay);
             }
             else
-                s += Time.deltaTime;
+                shoutTime += Time.deltaTime;
         }
     }
     /// <summary>
@@ -293,7 +291,7 @@ public class Enemy : MonoBehaviour
     {
         if (walk)
         {
-            if (w < wR)
+            if (walkTime < walkDuration)
             {
                 // Relies on CurPoint wrapping to keep the patrol looping.
                 if (agent.remainingDistance < 1)
@@ -302,28 +300,28 @@ public class Enemy : MonoBehaviour
                     targetPoint = walkPoints[CurPoint].position;
                     agent.SetDestination(targetPoint);
                 }
-                w += Time.deltaTime;
+                walkTime += Time.deltaTime;
             }
             else
             {
                 walk = false;
                 anim.SetBool("Walk", false);
                 agent.isStopped = true;
-                wR = Random.Range(5, 8);
-                w = 0;
+                walkDuration = Random.Range(5, 8);
+                walkTime = 0;
             }
         }
         else
         {
-            if (w < wR)
-                w += Time.deltaTime;
+            if (walkTime < walkDuration)
+                walkTime += Time.deltaTime;
             else
             {
                 walk = true;
                 anim.SetBool("Walk", true);
                 agent.isStopped = false;
-                wR = Random.Range(10, 20);
-                w = 0;
+                walkDuration = Random.Range(10, 20);
+                walkTime = 0;
             }
         }
     }
@@ -349,12 +347,11 @@ public class Enemy : MonoBehaviour
         {
             // A new swing needs more than timeToNextAttack seconds of real time since the last
             // one. This ignores Time.timeScale.
-            if (a < Time.realtimeSinceStartup - timeToNextAttack)
+            if (lastAttack < Time.realtimeSinceStartup - timeToNextAttack)
             {
                 attack = true;
-                a = Time.realtimeSinceStartup;
-                var r = Random.Range(0, 4);
-                anim.SetFloat("AttackR", r);
+                lastAttack = Time.realtimeSinceStartup;
+                anim.SetFloat("AttackR", Random.Range(0, 4));
                 anim.CrossFade("Attack", 0);
             }
         }
@@ -478,16 +475,16 @@ public class Enemy : MonoBehaviour
 
     }
     /// <summary>
-    /// g makes the landing freeze and sound run only once.
+    /// landed makes the landing freeze and sound run only once.
     /// </summary>
     void CheckGround()
     {
-        if (Physics.Raycast(transform.position, Vector3.down, 0.1f) && !g)
+        if (Physics.Raycast(transform.position, Vector3.down, 0.1f) && !landed)
         {
             rb.isKinematic = true;
             GetComponent<CapsuleCollider>().enabled = false;
             ClipPlay(drop);
-            g = true;
+            landed = true;
         }
     }
     /// <summary>
