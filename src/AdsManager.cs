@@ -165,8 +165,8 @@ public class AdsManager : MonoBehaviour, IRewardedVideoAdListener
     void Reward()
     {
         // Needs an object tagged Player with CharacterHealth. Each finished video adds 50.
-        CoverShooter.CharacterHealth cc = GameObject.FindGameObjectWithTag("Player").GetComponent<CoverShooter.CharacterHealth>();
-        cc.Health += 50;
+        CoverShooter.CharacterHealth health = GameObject.FindGameObjectWithTag("Player").GetComponent<CoverShooter.CharacterHealth>();
+        health.Health += 50;
     }
 
     void Update()

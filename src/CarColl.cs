@@ -2,8 +2,8 @@ using UnityEngine;
 
 public class CarColl : MonoBehaviour
 {
-    Transform pl;
-    AudioSource sour;
+    Transform player;
+    AudioSource source;
     public Vector3 pos, rot;
     public AudioClip crashClip;
     bool touch;
@@ -15,15 +15,15 @@ public class CarColl : MonoBehaviour
     {
 
 
-        sour = GetComponent<AudioSource>();
+        source = GetComponent<AudioSource>();
         if (PlayerPrefs.GetInt("Car", 0) == 1 && PlayerPrefs.GetInt("SavePoint", 0) != 0)
         {
             transform.position = pos;
             transform.eulerAngles = rot;
 
             GetComponent<Animator>().enabled = false;
-            sour.playOnAwake = false;
-            sour.Stop();
+            source.playOnAwake = false;
+            source.Stop();
             Destroy(this);
         }
     }
@@ -36,16 +36,16 @@ public class CarColl : MonoBehaviour
         if (collision.transform.CompareTag("Player") && !touch)
         {
             GetComponent<Animator>().SetTrigger("Fall");
-            pl = collision.transform;
+            player = collision.transform;
             touch = true;
-            sour.clip = crashClip;
-            sour.loop = false;
-            sour.Play();
+            source.clip = crashClip;
+            source.loop = false;
+            source.Play();
             PlayerPrefs.SetInt("Car", 1);
         }
         if (collision.transform.CompareTag("Enemy") && touch)
         {
-            collision.transform.GetComponent<CoverShooter.CharacterHealth>().Deal(1000, pl);
+            collision.transform.GetComponent<CoverShooter.CharacterHealth>().Deal(1000, player);
             Destroy(this);
 
         }

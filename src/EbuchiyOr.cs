@@ -8,43 +8,43 @@ public class EbuchiyOr : MonoBehaviour
     public AudioClip zov1;
     public AudioClip zov2;
 
-    float r;
-    float t;
+    float yellDelay;
+    float yellTime;
 
     /// <summary>
     /// Starts at 3 so the first call plays at once. Later calls need 3 s between them.
     /// </summary>
-    float c=3;
+    float callTime=3;
     // Update is called once per frame
     void Update()
     {
         if (CnControls.CnInputManager.GetButtonDown("Fire"))
         {
             // The integer overload gives whole seconds from 1 to 4. Repeats below wait 1 to 9.
-            r = Random.Range(1, 5); 
-            t = 0;
+            yellDelay = Random.Range(1, 5); 
+            yellTime = 0;
 
         }
         if (CnControls.CnInputManager.GetButton("Fire"))
         {
-            if (t > r)
+            if (yellTime > yellDelay)
             {
                 source.PlayOneShot(or[Random.Range(0, or.Length)]);
-                r = Random.Range(1, 10);
-                t = 0;
+                yellDelay = Random.Range(1, 10);
+                yellTime = 0;
             }
             // The timer only runs while Fire is held, so releasing Fire pauses it.
-            t += Time.deltaTime;
+            yellTime += Time.deltaTime;
 
         }
-        c+= Time.deltaTime;
+        callTime+= Time.deltaTime;
     }
 
     public void BitchCall()
     {
-        if (c >= 3)
+        if (callTime >= 3)
         {
-            c = 0;
+            callTime = 0;
             if(Random.Range(0,2) == 1)
             {
                 source.PlayOneShot(zov1);

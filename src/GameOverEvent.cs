@@ -28,7 +28,7 @@ public class GameOverEvent : MonoBehaviour
     public GameObject choisePanel;
     public int enemyCounter;
     public int enemies;
-    private bool go;
+    private bool gameOverStarted;
     void Awake()
     {
         inst = this;
@@ -37,18 +37,18 @@ public class GameOverEvent : MonoBehaviour
         enemies = GetComponent<SaveManager>().enemies.Count;
     }
     /// <summary>
-    /// The text updates only while it is visible. With 12 enemies and 9 killed, it shows 3. go
-    /// keeps the game-over coroutine from starting twice.
+    /// The text updates only while it is visible. With 12 enemies and 9 killed, it shows 3.
+    /// gameOverStarted keeps the game-over coroutine from starting twice.
     /// </summary>
     void Update()
     {
-        if (enemiesText.isActiveAndEnabled && !go)
+        if (enemiesText.isActiveAndEnabled && !gameOverStarted)
         {
             enemiesText.text = "Monsters  remain: " + (enemies - enemyCounter).ToString();
             if (enemyCounter == enemies)
             {
                 StartCoroutine(GameOverIE());
-                go = true;
+                gameOverStarted = true;
             }
         }
     }
@@ -98,13 +98,13 @@ public class GameOverEvent : MonoBehaviour
     }
     public void Yes()
     {
-        StartCoroutine(YesEI());
+        StartCoroutine(YesIE());
     }
     /// <summary>
     /// Undoes FinishIE behind the blackout: control returns at newSave, the diamond and barrel are
     /// hidden and in-game music resumes.
     /// </summary>
-    IEnumerator YesEI()
+    IEnumerator YesIE()
     {
         choisePanel.SetActive(false);
         blackPanel.GetComponent<Animation>().Play();

@@ -19,24 +19,24 @@ public class Item : MonoBehaviour
         {
             if (item == ItemObject.Heal)
             {
-                var h = other.GetComponent<CoverShooter.CharacterHealth>();
+                var health = other.GetComponent<CoverShooter.CharacterHealth>();
 
-                if (h.Health == h.MaxHealth)
+                if (health.Health == health.MaxHealth)
                     return;
                 else
                 {
-                    h.Health += effect;
-                    if (h.Health > h.MaxHealth)
-                        h.Health = h.MaxHealth;
+                    health.Health += effect;
+                    if (health.Health > health.MaxHealth)
+                        health.Health = health.MaxHealth;
                     Destroy(gameObject);
                 }
             }
             else if (item == ItemObject.Ammo)
             {
-                var clipWeapon = other.GetComponent<CoverShooter.CharacterMotor>().Weapons;
-                foreach (var cl in clipWeapon)
+                var weapons = other.GetComponent<CoverShooter.CharacterMotor>().Weapons;
+                foreach (var weapon in weapons)
                 {
-                    var gun = cl.Item.GetComponent<CoverShooter.Gun>();
+                    var gun = weapon.Item.GetComponent<CoverShooter.Gun>();
                     // Matches the gun Name to the Ammo enum text, so gun names must be exactly
                     // "Rifle" or "Sniper".
                     if (gun.Name == ammo.ToString())
@@ -49,8 +49,8 @@ public class Item : MonoBehaviour
             }
             else
             {
-                var g = other.GetComponent<CoverShooter.CharacterMotor>().Grenade;
-                g.Ammo += effect;
+                var grenade = other.GetComponent<CoverShooter.CharacterMotor>().Grenade;
+                grenade.Ammo += effect;
                 Destroy(gameObject);
             }
            

@@ -80,7 +80,7 @@ public class Options : MonoBehaviour {
 			}
 		}
         foreach(PerLayerCulling.LayerCullInfo info in cameraFinal.layerCullInfos) {
-            if(info != null && info != null && info.layerName != "Sky") {
+            if(info != null && info.layerName != "Sky") {
 				info.cullDistance = dis;
 			}
 		}

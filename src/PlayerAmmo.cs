@@ -49,22 +49,22 @@ public class PlayerAmmo : MonoBehaviour {
 	/// bar. If nowBar is not in weaponBars, nothing is switched.
 	/// </summary>
 	public void ChangeWeapon (AmmoBar nowBar) {
-		AmmoBar nextGun = null;
+		AmmoBar nextBar = null;
 		for (int i = 0; i < weaponBars.Length; i++) {
 			if (weaponBars [i] == nowBar) {
 				if (i+1 == weaponBars.Length)
-					nextGun = weaponBars [0];
+					nextBar = weaponBars [0];
 				else
-					nextGun = weaponBars [i+1];
+					nextBar = weaponBars [i+1];
 			}
 			else
 				weaponBars [i].gameObject.SetActive (false);
 		}
-		if (nextGun != null) {
+		if (nextBar != null) {
 			// Any grenade throw in progress is cancelled before the gun is swapped.
 			motor.InputCancelGrenade ();
-			motor.Gun = nextGun.Target;
-			nextGun.gameObject.SetActive (true);
+			motor.Gun = nextBar.Target;
+			nextBar.gameObject.SetActive (true);
 			nowBar.gameObject.SetActive (false);
 		}
 	}

@@ -5,7 +5,7 @@ public class SavePosition : MonoBehaviour
 
     public string id;
     Enemy self;
-    Vector3 offset;
+    Vector3 scenePosition;
     void Awake()
     {
         self = GetComponent<Enemy>();
@@ -35,9 +35,9 @@ public class SavePosition : MonoBehaviour
     /// </summary>
     public void LoadPos()
     {
-        offset = transform.position;
+        scenePosition = transform.position;
         self.agent.enabled = false;
-        transform.position = new Vector3(PlayerPrefs.GetFloat(id + "x", offset.x), PlayerPrefs.GetFloat(id + "y", offset.y), PlayerPrefs.GetFloat(id + "z", offset.z));
+        transform.position = new Vector3(PlayerPrefs.GetFloat(id + "x", scenePosition.x), PlayerPrefs.GetFloat(id + "y", scenePosition.y), PlayerPrefs.GetFloat(id + "z", scenePosition.z));
 
         self.agent.enabled = true;
     }

@@ -10,14 +10,14 @@ public class ScreenFader : MonoBehaviour {
 
 	private UnityEngine.UI.Image image;
 
-	Color32 colorWhite = new Color32(255, 255, 255, 0);
-	Color32 colorBlack = new Color32(255, 255, 255, 255);
+	Color32 colorClear = new Color32(255, 255, 255, 0);
+	Color32 colorOpaque = new Color32(255, 255, 255, 255);
 
 	bool up = true;	
 
 	void Awake() {
 		image = GetComponent<UnityEngine.UI.Image>();
-		image.color = colorWhite;
+		image.color = colorClear;
 
 		Invoke("ShowLogo", showLogoDelay);
 	}
@@ -32,9 +32,9 @@ public class ScreenFader : MonoBehaviour {
 	/// </summary>
 	void Update() {
 		if(up) {
-			image.color = Color32.Lerp(image.color, colorBlack, fadeSpeed * Time.deltaTime);
+			image.color = Color32.Lerp(image.color, colorOpaque, fadeSpeed * Time.deltaTime);
 		} else {
-			image.color = Color32.Lerp(image.color, colorWhite, fadeSpeed * Time.deltaTime);
+			image.color = Color32.Lerp(image.color, colorClear, fadeSpeed * Time.deltaTime);
 			if(image.color.a <= 0.01f && nextLevelName != null && !nextLevelName.Equals(string.Empty)) {
 				Application.LoadLevel(nextLevelName); // Переход на другую сцену
 			}

@@ -6,20 +6,20 @@ public class WaterToxic : MonoBehaviour {
 	/// One timer is shared by every collider inside and advances once a step. The player takes 20
 	/// at most every 0.1 s, enemies every 1 s, and either hit resets it for both.
 	/// </summary>
-	float t = 0.5f;
+	float timer = 0.5f;
 	float step;
 
 	void OnTriggerStay(Collider other) {
-		if(other.CompareTag("Player") && t > 0.1f)  {
+		if(other.CompareTag("Player") && timer > 0.1f)  {
 			other.GetComponent<CharacterHealth>().Deal(20, null);
-			t = 0;
+			timer = 0;
 		}
-		if(other.CompareTag("Enemy") && t > 1f)  {
+		if(other.CompareTag("Enemy") && timer > 1f)  {
 			other.GetComponent<CharacterHealth>().Deal(20, null);
-			t = 0;
+			timer = 0;
 		}
 		if(step != Time.time)
-			t += Time.deltaTime;
+			timer += Time.deltaTime;
 		step = Time.time;
 	}
 }
